@@ -58,6 +58,14 @@ public class MainMenu : MonoBehaviour {
         Invoke("Startti", 1f);
     }
 
+    /// <summary>
+    /// Saves the steering choice that GameManager reads as "analogOn" (1 on, 0 off), for a toggle.
+    /// </summary>
+    public void SetAnalog(bool on)
+    {
+        PlayerPrefs.SetInt("analogOn", on ? 1 : 0);
+    }
+
     public void UpgradeFirstMissiles()
     {
 
