@@ -89,7 +89,7 @@ namespace UnityEngine
 
         internal static void Clear()
         {
-            foreach (GameObject g in objects) Remove(g);
+            foreach (GameObject g in objects.ToArray()) Remove(g);
             objects.Clear();
             behaviours.Clear();
             coroutines.Clear();

@@ -43,7 +43,7 @@ namespace UnityEngine
                 if (!(pair.Key is Component) || pair.Key is Transform) continue;
                 for (Type t = pair.Key.GetType(); t != typeof(Object); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if ((f.Attributes & FieldAttributes.NotSerialized) == 0) f.SetValue(pair.Value, MapValue(f.GetValue(pair.Key), map));
+                        if (!f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(pair.Value, MapValue(f.GetValue(pair.Key), map));
             }
             Engine.building--;
             copy.transform.position = position;
