@@ -248,6 +248,7 @@ public static class Scenes
     static GameObject TrafficCar(GameObject prefabs, string name, int health)
     {
         GameObject car = Obj(name, prefabs);
+        car.tag = name;
         car.AddComponent<Rigidbody>().mass = 1000;
         car.AddComponent<MoveForward>();
         CarMove move = car.AddComponent<CarMove>();
@@ -313,6 +314,7 @@ public static class Scenes
         rockets.rocketImgBG = Obj("rocketWait", ui, false);
         rockets.rocketBtn = Control("rocket", ui, rockets.Fire);
         rockets.rocketBtnBig = Control("rocketbig", ui, rockets.Fire);
+        Control("increload", ui, rockets.IncreaseReload);
         ui.AddComponent<AdjustButSize>().buttons = new[] { fire.transform, rockets.rocketBtn.transform, rockets.rocketBtnBig.transform };
 
         DetectCollisons crash = car.AddComponent<DetectCollisons>();

@@ -15,6 +15,7 @@ public abstract class SceneTest
         GameManager.analogOn = false;
         GameManager.adTime = 50;
         GameManager.rewTime = 20;
+        MovePlayer.speed = 100;
     }
 
     protected static void Load(int buildIndex)
