@@ -261,7 +261,10 @@ public class GameManager : MonoBehaviour, IRewardedVideoAdListener, IInterstitia
 
 	public void ShowReward()
     {
-        Appodeal.show(Appodeal.REWARDED_VIDEO);
+        if (CheckRew())
+        {
+            Appodeal.show(Appodeal.REWARDED_VIDEO);
+        }
     }
 
     void RewCompleted(string a, string b, string c)
