@@ -15,13 +15,17 @@ public class CarMove : MonoBehaviour
     MoveForward moveForward;
     Rigidbody rb;
 
+    void Awake()
+    {
+        moveForward = GetComponent<MoveForward>();
+        rb = GetComponent<Rigidbody>();
+    }
+
     /// <summary>
     /// One car in laneProb moves over one lane, toward the middle from an edge lane.
     /// </summary>
     public void StartCar(float speed, int lane)
     {
-        moveForward = GetComponent<MoveForward>();
-        rb = GetComponent<Rigidbody>();
         curHealth = health;
         wrecked = false;
         rb.velocity = Vector3.zero;

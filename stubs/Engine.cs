@@ -114,7 +114,7 @@ namespace UnityEngine
         internal static void Call(MonoBehaviour m, string message, object argument = null)
         {
             MethodInfo method = Method(m.GetType(), message);
-            method?.Invoke(m, BindingFlags.DoNotWrapExceptions, null, argument == null ? null : new[] { argument }, null);
+            method?.Invoke(m, BindingFlags.DoNotWrapExceptions, null, method.GetParameters().Length == 0 ? null : new[] { argument }, null);
         }
 
         internal static void Wake(MonoBehaviour m)

@@ -164,8 +164,7 @@ namespace UnityEngine
             if (!activeInHierarchy) return;
             foreach (MonoBehaviour m in Behaviours())
             {
-                MethodInfo method = Engine.Method(m.GetType(), methodName);
-                if (method != null) method.Invoke(m, BindingFlags.DoNotWrapExceptions, null, method.GetParameters().Length == 0 ? null : new[] { parameter }, null);
+                if (Engine.Method(m.GetType(), methodName) != null) Engine.Call(m, methodName, parameter);
                 else if (options == SendMessageOptions.RequireReceiver) throw new MissingMethodException(m.GetType().Name, methodName);
             }
         }

@@ -4,6 +4,9 @@ using Xunit;
 
 public class AdTests : SceneTest
 {
+    /// <summary>A standing car where the player is, so the next physics step wrecks the player.</summary>
+    static void CrashIntoACar() => CarPooler.Instance.GiveCar(GameObject.Find("player0").transform.position, Quaternion.identity, 0, 1);
+
     [Fact]
     public void RewardedVideoPaysOnceItIsLoadedAndItsCooldownHasPassed()
     {
@@ -60,14 +63,14 @@ public class AdTests : SceneTest
         Assert.Equal((0f, 0f), (Time.timeScale, AudioListener.volume));
         Tap("resume");
         Assert.Equal((1f, 1f), (Time.timeScale, AudioListener.volume));
-        CarPooler.Instance.GiveCar(GameObject.Find("player0").transform.position, Quaternion.identity, 0, 1);
+        CrashIntoACar();
         Engine.Run(3);
         Tap("restart");
         Assert.Equal(1, Time.timeScale);
         Engine.Run(0.25f);
         Assert.Equal("Level1", SceneManager.GetActiveScene().name);
         Assert.Equal("3", Label("countdown"));
-        CarPooler.Instance.GiveCar(GameObject.Find("player0").transform.position, Quaternion.identity, 0, 1);
+        CrashIntoACar();
         Engine.Run(6);
         Assert.Null(Scenes.Tap("menu"));
         Assert.Equal("LOADING", Label("loading"));
@@ -75,7 +78,7 @@ public class AdTests : SceneTest
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         Assert.Equal((1f, 1f), (Time.timeScale, AudioListener.volume));
         Load(1);
-        CarPooler.Instance.GiveCar(GameObject.Find("player0").transform.position, Quaternion.identity, 0, 1);
+        CrashIntoACar();
         Engine.Run(3);
         Tap("exit");
         Assert.True(quit);
