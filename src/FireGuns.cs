@@ -313,6 +313,7 @@ public class FireGuns : MonoBehaviour {
                     if(filled <= 0)
                     {
                         StopFiring();
+                        yield break;
                     }
                     break;
                 }
@@ -347,6 +348,7 @@ public class FireGuns : MonoBehaviour {
                     if(filled <= 0)
                     {
                         StopFiring();
+                        yield break;
                     }
                     break;
                 }

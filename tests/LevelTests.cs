@@ -163,6 +163,8 @@ public class LevelTests : SceneTest
         Assert.True(far.GetComponent<MoveForward>().enabled);
         Assert.Equal(Vector3.zero, far.GetComponent<Rigidbody>().velocity);
         Assert.Equal("+120", Label("hitScore"));
+        Engine.Run(2.05f);
+        Assert.Equal(0, Find<Image>("heat").fillAmount);
     }
 
     [Fact]
