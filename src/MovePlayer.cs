@@ -17,7 +17,7 @@ public class MovePlayer : MonoBehaviour
     private float oldAcc, screechTresh = 0.08f;
     public AudioClip[] screeches;
     private AudioSource aSource;
-    Vector3 nreTrans, moveVec = Vector3.zero;
+    Vector3 newPos, moveVec = Vector3.zero;
     private float xSpeed, slideVar, rotVar;
     private float leftBarrier, rightBarrier;
     private float inputti, inputtib;
@@ -131,9 +131,9 @@ public class MovePlayer : MonoBehaviour
             xSpeed = Mathf.Clamp(xSpeed, -slideVar, slideVar);
             
 			// change position
-			nreTrans = _transform.position + _transform.right * Mathf.Clamp(inputti, -0.35f, 0.35f) * rotateSpeed * rotVar * Time.deltaTime;
+			newPos = _transform.position + _transform.right * Mathf.Clamp(inputti, -0.35f, 0.35f) * rotateSpeed * rotVar * Time.deltaTime;
 
-            moveVec.x = nreTrans.x + xSpeed * Time.deltaTime;
+            moveVec.x = newPos.x + xSpeed * Time.deltaTime;
 			// A step that would leave the lane is dropped whole, so x stays where it is rather
 			// than being clamped to the barrier.
 			if (moveVec.x < leftBarrier || moveVec.x > rightBarrier) moveVec.x = _transform.position.x;
