@@ -54,10 +54,8 @@ public class HasCar : MonoBehaviour {
     {
         if(carNmbr == 1)
         {
-            int cash = PlayerPrefs.GetInt("cash");
-
             // Cash exactly equal to the cost is enough to buy.
-            if ((cash - this.cost) < 0)
+            if ((PlayerPrefs.GetInt("cash") - cost) < 0)
             {
                 return;
             }
@@ -83,9 +81,7 @@ public class HasCar : MonoBehaviour {
         }
         if (carNmbr == 2)
         {
-            int cash = PlayerPrefs.GetInt("cash");
-
-            if ((cash - this.cost) < 0)
+            if ((PlayerPrefs.GetInt("cash") - cost) < 0)
             {
                 return;
             }
