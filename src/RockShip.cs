@@ -4,7 +4,7 @@ public class RockShip : MonoBehaviour {
 
     public float speed;
     public float waveLength = 0.02f;
-    float deltaTime;
+    float phase;
 
     void Start () {
 		
@@ -15,7 +15,7 @@ public class RockShip : MonoBehaviour {
 	/// steady rocking motion.
 	/// </summary>
 	void FixedUpdate () {
-        deltaTime += waveLength;
-        transform.Rotate(Vector3.forward * 0.02f * Mathf.Cos(deltaTime)*speed);
+        phase += waveLength;
+        transform.Rotate(Vector3.forward * 0.02f * Mathf.Cos(phase)*speed);
     }
 }
