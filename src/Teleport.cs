@@ -18,8 +18,8 @@ public class Teleport : MonoBehaviour {
     /// <summary>
     /// Must be called before the first Update, or playerTrans is unset.
     /// </summary>
-    public void Initialize(Transform trans){
-        playerTrans = trans;
+    public void Initialize(Transform player){
+        playerTrans = player;
     }
 	
 	// Update is called once per frame
